@@ -1,5 +1,4 @@
 using Rendanix.Model;
-using Furion.DatabaseAccessor;
 using Newtonsoft.Json;
 using SqlSugar;
 using System.ComponentModel;

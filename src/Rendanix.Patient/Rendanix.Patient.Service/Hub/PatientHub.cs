@@ -54,7 +54,7 @@ public class PatientHub(IOnlineTenantService service, ISqlSugarRepository<Online
             await context.Groups.AddToGroupAsync(Context.ConnectionId, groupName, cancellationToken);
 
             var tenantList = await repository.AsQueryable().ClearFilter().Where(u => u.TenantId == tenant.TenantId)
-                                            .Take(10).Select<Patient.OnlineTenant>()
+                                            .Take(10).Select<OnlineTenant>()
                                             .ToListAsync(cancellationToken);
 
             await context.Clients.Groups(groupName).OnlineAsync(new ChangeOnlineTenantResponse
@@ -93,7 +93,7 @@ public class PatientHub(IOnlineTenantService service, ISqlSugarRepository<Online
         await context.Groups.RemoveFromGroupAsync(Context.ConnectionId, groupName, cancellationToken);
 
         var tenantList = await repository.AsQueryable().ClearFilter().Where(u => u.TenantId == tenant.TenantId)
-                                            .Take(10).Select<Patient.OnlineTenant>()
+                                            .Take(10).Select<OnlineTenant>()
                                             .ToListAsync(cancellationToken);
 
         await context.Clients.Groups(groupName).OnlineAsync(new ChangeOnlineTenantResponse
@@ -110,8 +110,9 @@ public class PatientHub(IOnlineTenantService service, ISqlSugarRepository<Online
     /// 公告通知
     /// </summary>
     /// <returns></returns>
-    public async Task NoticeAsync(long tenantId, CancellationToken cancellationToken = default)
+    public async Task NoticeAsync(long tenantId)
     {
+        var cancellationToken = Context.ConnectionAborted;
         var groupName = $"{GROUP_ONLINE}{tenantId}";
         var request = await service.GetNoticeAsync(tenantId, cancellationToken);
         await context.Clients.Groups(groupName).NoticeAsync(request, cancellationToken);
