@@ -73,7 +73,7 @@ public class PatientHub(IOnlineTenantService service, ISqlSugarRepository<Online
     /// <returns></returns>
     public override async Task OnDisconnectedAsync(Exception exception)
     {
-        var cancellationToken = Context.ConnectionAborted;
+        var cancellationToken = CancellationToken.None;
 
         if (string.IsNullOrWhiteSpace(Context.ConnectionId))
         {
