@@ -16,7 +16,6 @@ public class HubTests(ServiceFixture service)
     [Fact]
     public async Task Start_CreatesTheTablesAndCapStorage()
     {
-        service.CreateClient();
         Assert.Equal(5L, await service.ScalarAsync("SELECT count(*) FROM information_schema.tables WHERE table_name IN ('OnlineTenant', 'Outpatient', 'Inpatient', 'published', 'received')"));
     }
 
