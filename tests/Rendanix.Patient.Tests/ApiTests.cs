@@ -85,7 +85,7 @@ public class ApiTests(ServiceFixture service)
         await using var hub = await service.ConnectAsync($"?TenantId={tenantId}", c => c.On<JsonElement>("NoticeAsync", r => notice.TrySetResult(r)));
         var registered = DateTime.Today.AddHours(9);
 
-        Assert.True((await PostAsync("outpatient/set", Outpatient(tenantId, registered))).GetBoolean());
+        Assert.True((await PostAsync("outpatient/set", new { tenantId, orgId = 11, patientId = 101, registrationTime = registered, age = "30" })).GetBoolean());
         Assert.Equal(1, (await WithinAsync(notice.Task)).GetProperty("outNumber").GetInt32());
         await PostAsync("outpatient/set", Outpatient(tenantId, registered, "肺炎"));
         await PostAsync("outpatient/set", Outpatient(tenantId, registered.AddDays(-1)));
@@ -94,7 +94,7 @@ public class ApiTests(ServiceFixture service)
         var page = await GetAsync($"outpatient/page?TenantId={tenantId}&registrationDate={registered:yyyy-MM-dd}");
         Assert.Equal(1, page.GetProperty("total").GetInt32());
         var item = page.GetProperty("items")[0];
-        Assert.Equal(("肺炎", "张三"), (item.GetProperty("diagenose").GetString(), item.GetProperty("patient").GetProperty("name").GetString()));
+        Assert.Equal(("肺炎", "30", "张三"), (item.GetProperty("diagenose").GetString(), item.GetProperty("age").GetString(), item.GetProperty("patient").GetProperty("name").GetString()));
         var id = item.GetProperty("id").GetInt64();
         Assert.Equal("肺炎", (await GetAsync($"outpatient/get?id={id}")).GetProperty("diagenose").GetString());
         Assert.Contains((await GetAsync("outpatient/list")).EnumerateArray(), o => o.GetProperty("id").GetInt64() == id);
