@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Mvc.ActionConstraints;
 using Microsoft.AspNetCore.Mvc.ApplicationModels;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
-using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -80,10 +79,7 @@ namespace Furion.DynamicApiController
                     {
                         selector.AttributeRouteModel = new AttributeRouteModel(new RouteAttribute($"api/{module}/{name}/{actionName}"));
                         if (!selector.ActionConstraints.OfType<HttpMethodActionConstraint>().Any())
-                        {
                             selector.ActionConstraints.Add(new HttpMethodActionConstraint(verbs));
-                            selector.EndpointMetadata.Add(new HttpMethodMetadata(verbs));
-                        }
                     }
                     if (!verbs.Contains("POST")) continue;
                     foreach (var parameter in action.Parameters.Where(p => p.BindingInfo?.BindingSource == null && p.ParameterType.IsClass && p.ParameterType != typeof(string)))
