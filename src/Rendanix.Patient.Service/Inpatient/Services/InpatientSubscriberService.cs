@@ -45,7 +45,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("设置病人住院信息护理级别")]
-        [EventSubscribe("Rendanix.Patient.Inpatient:SetNurseLevel")]
+        [CapSubscribe("Rendanix.Patient.Inpatient:SetNurseLevel")]
         [Produces(typeof(SetNurseLevelRequest))]
         public virtual Task SetNurseLevelAsync(SetNurseLevelRequest request, CancellationToken cancellationToken = default)
         {
@@ -59,7 +59,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("设置病人住院信息病情状态")]
-        [EventSubscribe("Rendanix.Patient.Inpatient:SetPathosisStatus")]
+        [CapSubscribe("Rendanix.Patient.Inpatient:SetPathosisStatus")]
         [Produces(typeof(SetPathosisStatusRequest))]
         public virtual Task SetPathosisStatusAsync(SetPathosisStatusRequest request, CancellationToken cancellationToken = default)
         {
@@ -73,7 +73,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("设置病人住院信息贫困户类别")]
-        [EventSubscribe("Rendanix.Patient.Inpatient:SetPatientType")]
+        [CapSubscribe("Rendanix.Patient.Inpatient:SetPatientType")]
         [Produces(typeof(SetPatientTypeRequest))]
         public virtual Task SetPatientTypeAsync(SetPatientTypeRequest request, CancellationToken cancellationToken = default)
         {
@@ -87,7 +87,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [DisplayName("同步病人住院信息")]
-        [EventSubscribe("Rendanix.Patient.Inpatient:Sync")]
+        [CapSubscribe("Rendanix.Patient.Inpatient:Sync")]
         [Produces(typeof(SyncRequest<SetInpatientRequest>))]
         public virtual Task SyncAsync(SyncRequest<SetInpatientRequest> request, CancellationToken cancellationToken = default)
         {
@@ -101,7 +101,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("删除病人住院信息")]
-        [EventSubscribe("Rendanix.Patient.Inpatient:Delete")]
+        [CapSubscribe("Rendanix.Patient.Inpatient:Delete")]
         [Produces(typeof(KeyInpatientRequest))]
         public virtual Task DeleteAsync(KeyInpatientRequest request, CancellationToken cancellationToken = default)
         {

@@ -45,7 +45,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [DisplayName("同步在线租户")]
-        [EventSubscribe("Rendanix.Patient.OnlineTenant:Sync")]
+        [CapSubscribe("Rendanix.Patient.OnlineTenant:Sync")]
         [Produces(typeof(SyncRequest<SetOnlineTenantRequest>))]
         public virtual Task SyncAsync(SyncRequest<SetOnlineTenantRequest> request, CancellationToken cancellationToken = default)
         {
@@ -59,7 +59,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("删除在线租户")]
-        [EventSubscribe("Rendanix.Patient.OnlineTenant:Delete")]
+        [CapSubscribe("Rendanix.Patient.OnlineTenant:Delete")]
         [Produces(typeof(KeyOnlineTenantRequest))]
         public virtual Task DeleteAsync(KeyOnlineTenantRequest request, CancellationToken cancellationToken = default)
         {

@@ -45,7 +45,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("设置病人门诊信息贫困户类别")]
-        [EventSubscribe("Rendanix.Patient.Outpatient:SetPatientType")]
+        [CapSubscribe("Rendanix.Patient.Outpatient:SetPatientType")]
         [Produces(typeof(SetPatientTypeRequest))]
         public virtual Task SetPatientTypeAsync(SetPatientTypeRequest request, CancellationToken cancellationToken = default)
         {
@@ -59,7 +59,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [DisplayName("同步病人门诊信息")]
-        [EventSubscribe("Rendanix.Patient.Outpatient:Sync")]
+        [CapSubscribe("Rendanix.Patient.Outpatient:Sync")]
         [Produces(typeof(SyncRequest<SetOutpatientRequest>))]
         public virtual Task SyncAsync(SyncRequest<SetOutpatientRequest> request, CancellationToken cancellationToken = default)
         {
@@ -73,7 +73,7 @@ namespace Rendanix.Patient.Service
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
         [Description("删除病人门诊信息")]
-        [EventSubscribe("Rendanix.Patient.Outpatient:Delete")]
+        [CapSubscribe("Rendanix.Patient.Outpatient:Delete")]
         [Produces(typeof(KeyOutpatientRequest))]
         public virtual Task DeleteAsync(KeyOutpatientRequest request, CancellationToken cancellationToken = default)
         {
