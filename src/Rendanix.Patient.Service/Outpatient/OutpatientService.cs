@@ -265,7 +265,7 @@ namespace Rendanix.Patient.Service
             if (result)
             {
                 //更新病人通知消息
-                string groupName = $"TENANT_GROUP_ONLINE_{entity.TenantId}";
+                string groupName = $"{PatientHub.GROUP_ONLINE}{entity.TenantId}";
                 var res = await _onlineTenantService.GetNoticeAsync(entity.TenantId, cancellationToken);
                 await _context.Clients.Groups(groupName).NoticeAsync(res, cancellationToken);
             }
